@@ -1,0 +1,201 @@
+// A stand-in for the Unity engine, not the engine: objects, components and behaviours, run headless.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        public string name;
+
+        internal virtual bool Gone => false;
+
+        /// <summary>
+        /// True for a live object: not null and not destroyed.
+        /// </summary>
+        public static implicit operator bool(Object o) => o is not null && !o.Gone;
+
+        /// <summary>
+        /// Marks the object; the frame drops it at its end.
+        /// </summary>
+        public static void Destroy(GameObject gameObject) => gameObject._destroyed = true;
+
+        /// <summary>
+        /// A new object in the scene with fresh components of the same types, their public and
+        /// [SerializeField] fields copied; children are not copied.
+        /// </summary>
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
+        {
+            var copy = new GameObject(original.name) { layer = original.layer };
+            copy.transform.position = position;
+
+            foreach (var component in original._components.Skip(1))
+            {
+                var clone = copy.Add(component.GetType());
+
+                foreach (var field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (field.IsPublic || field.IsDefined(typeof(SerializeField), false))
+                    {
+                        field.SetValue(clone, field.GetValue(component));
+                    }
+                }
+            }
+
+            return copy;
+        }
+
+        /// <summary>
+        /// Active objects of the loaded scene only.
+        /// </summary>
+        public static T[] FindObjectsOfType<T>() => Engine.objects.Where(o => o.Active).SelectMany(o => o._components).OfType<T>().ToArray();
+
+        public static T FindObjectOfType<T>() => FindObjectsOfType<T>().FirstOrDefault();
+    }
+
+    public class GameObject : Object
+    {
+        internal readonly List<Component> _components = new List<Component>();
+        internal bool _destroyed;
+        private bool _active = true;
+
+        public int layer;
+
+        /// <summary>
+        /// Puts the object in the loaded scene, or keeps it outside as a prefab.
+        /// </summary>
+        public GameObject(string name, bool prefab = false)
+        {
+            this.name = name;
+            Add(typeof(Transform));
+
+            if (!prefab)
+            {
+                Engine.objects.Add(this);
+            }
+        }
+
+        public Transform transform => (Transform)_components[0];
+
+        public bool activeSelf => _active;
+
+        internal bool Active => _active && !Gone && (transform.parent is null || transform.parent.gameObject.Active);
+
+        internal override bool Gone => _destroyed || (transform.parent is not null && transform.parent.gameObject.Gone);
+
+        public void SetActive(bool value) => _active = value;
+
+        public T AddComponent<T>() where T : Component => (T)Add(typeof(T));
+
+        public T GetComponent<T>() => _components.OfType<T>().FirstOrDefault();
+
+        internal Component Add(Type type)
+        {
+            var component = (Component)Activator.CreateInstance(type);
+            component._gameObject = this;
+            _components.Add(component);
+            return component;
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject _gameObject;
+
+        public GameObject gameObject => _gameObject;
+
+        public Transform transform => _gameObject.transform;
+
+        internal override bool Gone => _gameObject.Gone;
+
+        public T GetComponent<T>() => _gameObject.GetComponent<T>();
+    }
+
+    /// <summary>
+    /// Position and z rotation; a child's position follows its parent's position and z rotation.
+    /// </summary>
+    public class Transform : Component
+    {
+        public Transform parent;
+        public Vector3 localPosition;
+        public Vector3 eulerAngles;
+
+        public Vector3 position
+        {
+            get => parent is null ? localPosition : parent.position + Rotate(localPosition, parent.eulerAngles.z);
+            set => localPosition = parent is null ? value : Rotate(value - parent.position, -parent.eulerAngles.z);
+        }
+
+        private static Vector3 Rotate(Vector3 v, float degrees)
+        {
+            float radians = degrees * MathF.PI / 180, cos = MathF.Cos(radians), sin = MathF.Sin(radians);
+            return new Vector3(v.x * cos - v.y * sin, v.x * sin + v.y * cos, v.z);
+        }
+    }
+
+    public class MonoBehaviour : Component
+    {
+        private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
+
+        internal bool _started;
+
+        /// <summary>
+        /// Runs the routine at once up to its first yield, in the caller.
+        /// </summary>
+        public void StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
+
+        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
+
+        /// <summary>
+        /// Calls the script's method of that name, if it has one and its object is active; an
+        /// exception is printed on standard error, as the engine's console would.
+        /// </summary>
+        internal void Send(string method, params object[] args)
+        {
+            if (!gameObject.Active)
+            {
+                return;
+            }
+
+            if (!_methods.TryGetValue((GetType(), method), out var info))
+            {
+                info = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
+                _methods[(GetType(), method)] = info;
+            }
+
+            try
+            {
+                info?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
+            }
+            catch (Exception e)
+            {
+                Engine.Report(e);
+            }
+        }
+    }
+
+    public class ScriptableObject : Object
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SerializeField : Attribute
+    {
+    }
+
+    /// <summary>
+    /// The host's part of loading a scene file: sets a field by name, private ones included.
+    /// </summary>
+    public static class SceneFile
+    {
+        public static T Set<T>(this T target, string field, object value)
+        {
+            var info = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new MissingFieldException(target.GetType().Name, field);
+            info.SetValue(target, value);
+            return target;
+        }
+    }
+}
