@@ -21,6 +21,9 @@ public class PlayerController : MonoBehaviour
 
     private int _health;
 
+    [SerializeField]
+    private HealthBar _healthBar;
+
     private BoxCollider2D _boxCollider2d;
     private CharacterAnimation _characterAnimation;
     private int _extraJumps;
@@ -84,10 +87,20 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Plays the hit animation only; damage is not subtracted from health.
+    /// Subtracts the damage from health, shows the remaining fraction on the health bar, and plays
+    /// the die animation at zero health or the hit animation otherwise.
     /// </summary>
     public void Hit(int damage)
     {
+        _health -= damage;
+        _healthBar.Fullness = (float)_health / _maxHealth;
+
+        if (_health <= 0)
+        {
+            _characterAnimation.Die();
+            return;
+        }
+
         _characterAnimation.Hit();
     }
 
