@@ -43,9 +43,7 @@ public static class Scenes
 
     public static void Game()
     {
-        var camera = Make("Main Camera", 0f, 0f);
-        camera.transform.localPosition = new Vector3(0f, 0f, -10f);
-        camera.AddComponent<Camera>();
+        Make("Main Camera", 0f, 0f, null, 0, -10f).AddComponent<Camera>();
         LayerMask platformMask = 1 << PlatformLayer;
         Box(Make("Ground", 0f, -4f, null, PlatformLayer), 40f, 1f);
 
@@ -111,11 +109,11 @@ public static class Scenes
         hud.AddComponent<HUD>().Set("_slots", slots);
     }
 
-    private static GameObject Make(string name, float x, float y, Transform parent = null, int layer = 0)
+    private static GameObject Make(string name, float x, float y, Transform parent = null, int layer = 0, float z = 0f)
     {
         var gameObject = new GameObject(name) { layer = layer };
         gameObject.transform.parent = parent;
-        gameObject.transform.localPosition = new Vector3(x, y, 0f);
+        gameObject.transform.localPosition = new Vector3(x, y, z);
         return gameObject;
     }
 
@@ -137,9 +135,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// Body, box, sprite, animator with clips for the six states, each Die clip calling Destroy at
-    /// its end, and CharacterAnimation, which comes before the controller so that the state it
-    /// shows is that of the frame's movement.
+    /// The Die clip calls Destroy at its end. CharacterAnimation comes before the controller, so
+    /// that the state it shows is that of the frame's movement.
     /// </summary>
     private static GameObject Character(GameObject gameObject, string prefix, LayerMask platformMask)
     {

@@ -7,7 +7,7 @@ using System.Linq;
 namespace UnityEngine
 {
     /// <summary>
-    /// The host's handle on the engine: it runs one frame at a time.
+    /// The host runs the frames.
     /// </summary>
     public static class Engine
     {
@@ -34,26 +34,19 @@ namespace UnityEngine
             Physics2D.Step();
             Call("Update");
 
-            foreach (var routine in routines.ToList())
+            foreach (var routine in routines.ToList().Where(r => routines.Contains(r) && (Time.time >= r.resumeAt || !r.owner.gameObject.Active)))
             {
-                if (!routine.owner.gameObject.Active)
+                try
                 {
-                    routines.Remove(routine);
-                }
-                else if (routines.Contains(routine) && Time.time >= routine.resumeAt)
-                {
-                    try
-                    {
-                        if (!routine.MoveNext())
-                        {
-                            routines.Remove(routine);
-                        }
-                    }
-                    catch (Exception e)
+                    if (!routine.owner.gameObject.Active || !routine.MoveNext())
                     {
                         routines.Remove(routine);
-                        Report(e);
                     }
+                }
+                catch (Exception e)
+                {
+                    routines.Remove(routine);
+                    Report(e);
                 }
             }
 

@@ -7,18 +7,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        A,
-        D,
-        W,
-        Space,
-        Tab,
-        LeftShift,
-        RightShift,
-        LeftControl,
-        UpArrow,
-        LeftArrow,
-        RightArrow,
-        Mouse0
+        A, D, W, Space, Tab, LeftShift, RightShift, LeftControl, UpArrow, LeftArrow, RightArrow, Mouse0
     }
 
     public static class Input

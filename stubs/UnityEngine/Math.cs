@@ -5,8 +5,7 @@ namespace UnityEngine
 {
     public struct Vector2
     {
-        public float x;
-        public float y;
+        public float x, y;
 
         public Vector2(float x, float y)
         {
@@ -28,9 +27,7 @@ namespace UnityEngine
 
     public struct Vector3
     {
-        public float x;
-        public float y;
-        public float z;
+        public float x, y, z;
 
         public Vector3(float x, float y, float z)
         {
@@ -39,14 +36,9 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3 normalized
-        {
-            get
-            {
-                float length = MathF.Sqrt(x * x + y * y + z * z);
-                return length > 0f ? this * (1f / length) : this;
-            }
-        }
+        public Vector3 normalized => Length > 0f ? this * (1f / Length) : this;
+
+        private float Length => MathF.Sqrt(x * x + y * y + z * z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -60,10 +52,7 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
-        public float a;
+        public float r, g, b, a;
 
         public Color(float r, float g, float b, float a)
         {
@@ -76,8 +65,7 @@ namespace UnityEngine
 
     public struct Ray
     {
-        public Vector3 origin;
-        public Vector3 direction;
+        public Vector3 origin, direction;
 
         public Ray(Vector3 origin, Vector3 direction)
         {

@@ -9,23 +9,24 @@ namespace UnityEngine
 {
     public class Object
     {
+        internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
         public string name;
 
         internal virtual bool Gone => false;
 
         /// <summary>
-        /// True for a live object: not null and not destroyed.
+        /// True for an object that is not null and not destroyed.
         /// </summary>
         public static implicit operator bool(Object o) => o is not null && !o.Gone;
 
         /// <summary>
-        /// Marks the object; the frame drops it at its end.
+        /// The frame drops the object at its end.
         /// </summary>
         public static void Destroy(GameObject gameObject) => gameObject._destroyed = true;
 
         /// <summary>
-        /// A new object in the scene with fresh components of the same types, their public and
-        /// [SerializeField] fields copied; children are not copied.
+        /// Fresh components of the same types, their public and [SerializeField] fields copied.
         /// </summary>
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
@@ -36,21 +37,15 @@ namespace UnityEngine
             {
                 var clone = copy.Add(component.GetType());
 
-                foreach (var field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                foreach (var field in component.GetType().GetFields(Members).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
                 {
-                    if (field.IsPublic || field.IsDefined(typeof(SerializeField), false))
-                    {
-                        field.SetValue(clone, field.GetValue(component));
-                    }
+                    field.SetValue(clone, field.GetValue(component));
                 }
             }
 
             return copy;
         }
 
-        /// <summary>
-        /// Active objects of the loaded scene only.
-        /// </summary>
         public static T[] FindObjectsOfType<T>() => Engine.objects.Where(o => o.Active).SelectMany(o => o._components).OfType<T>().ToArray();
 
         public static T FindObjectOfType<T>() => FindObjectsOfType<T>().FirstOrDefault();
@@ -65,7 +60,7 @@ namespace UnityEngine
         public int layer;
 
         /// <summary>
-        /// Puts the object in the loaded scene, or keeps it outside as a prefab.
+        /// In the loaded scene, or outside it as a prefab.
         /// </summary>
         public GameObject(string name, bool prefab = false)
         {
@@ -115,7 +110,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Position and z rotation; a child's position follows its parent's position and z rotation.
+    /// A child's position follows its parent's position and z rotation.
     /// </summary>
     public class Transform : Component
     {
@@ -125,21 +120,19 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => parent is null ? localPosition : parent.position + Rotate(localPosition, parent.eulerAngles.z);
-            set => localPosition = parent is null ? value : Rotate(value - parent.position, -parent.eulerAngles.z);
+            get => parent is null ? localPosition : parent.position + Turn(localPosition, parent.eulerAngles.z);
+            set => localPosition = parent is null ? value : Turn(value - parent.position, -parent.eulerAngles.z);
         }
 
-        private static Vector3 Rotate(Vector3 v, float degrees)
+        private static Vector3 Turn(Vector3 v, float degrees)
         {
-            float radians = degrees * MathF.PI / 180, cos = MathF.Cos(radians), sin = MathF.Sin(radians);
+            float cos = MathF.Cos(degrees * MathF.PI / 180f), sin = MathF.Sin(degrees * MathF.PI / 180f);
             return new Vector3(v.x * cos - v.y * sin, v.x * sin + v.y * cos, v.z);
         }
     }
 
     public class MonoBehaviour : Component
     {
-        private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
-
         internal bool _started;
 
         /// <summary>
@@ -150,25 +143,19 @@ namespace UnityEngine
         public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
 
         /// <summary>
-        /// Calls the script's method of that name, if it has one and its object is active; an
-        /// exception is printed on standard error, as the engine's console would.
+        /// Calls the script's method of that name, if any, while its object is active; an exception
+        /// is printed on standard error, as the engine's console would.
         /// </summary>
         internal void Send(string method, params object[] args)
         {
-            if (!gameObject.Active)
-            {
-                return;
-            }
-
-            if (!_methods.TryGetValue((GetType(), method), out var info))
-            {
-                info = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
-                _methods[(GetType(), method)] = info;
-            }
+            var info = GetType().GetMethods(Members).FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
 
             try
             {
-                info?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
+                if (gameObject.Active)
+                {
+                    info?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
+                }
             }
             catch (Exception e)
             {
@@ -186,14 +173,14 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>
-    /// The host's part of loading a scene file: sets a field by name, private ones included.
-    /// </summary>
     public static class SceneFile
     {
+        /// <summary>
+        /// Sets a field by name, private ones included, as loading a scene file does.
+        /// </summary>
         public static T Set<T>(this T target, string field, object value)
         {
-            var info = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new MissingFieldException(target.GetType().Name, field);
+            var info = target.GetType().GetField(field, Object.Members) ?? throw new MissingFieldException(target.GetType().Name, field);
             info.SetValue(target, value);
             return target;
         }

@@ -33,7 +33,7 @@ namespace UnityEngine
         public Vector2 size = new Vector2(1f, 1f);
         public Vector2 offset;
 
-        public override Bounds bounds => new Bounds(transform.position + (Vector3)offset, size);
+        public override Bounds bounds => new Bounds { center = transform.position + (Vector3)offset, size = size };
     }
 
     public class Collision2D
@@ -41,9 +41,7 @@ namespace UnityEngine
         /// <summary>
         /// The other collider.
         /// </summary>
-        public readonly Collider2D collider;
-
-        internal Collision2D(Collider2D collider) => this.collider = collider;
+        public Collider2D collider;
     }
 
     public struct RaycastHit2D
@@ -62,14 +60,7 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center;
-        public Vector3 size;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
+        public Vector3 center, size;
 
         internal Vector3 min => center - size * 0.5f;
         internal Vector3 max => center + size * 0.5f;
@@ -145,8 +136,8 @@ namespace UnityEngine
                 body.velocity += (body._force * (1f / body.mass) + _gravity * body.gravityScale) * Time.deltaTime;
                 body._force = Vector2.zero;
                 var box = body.GetComponent<Collider2D>();
-                Move(body, box, solids, true);
-                Move(body, box, solids, false);
+                Move(body, box, solids, new Vector3(1f, 0f, 0f));
+                Move(body, box, solids, new Vector3(0f, 1f, 0f));
             }
 
             var now = new HashSet<(Collider2D, Collider2D)>();
@@ -168,46 +159,24 @@ namespace UnityEngine
             var started = now.Except(contacts).ToList();
             var ended = contacts.Except(now).ToList();
             contacts = now;
-
-            foreach (var (a, b) in started)
-            {
-                Tell(a, b, true);
-            }
-
-            foreach (var (a, b) in ended)
-            {
-                Tell(a, b, false);
-            }
+            started.ForEach(pair => Tell(pair.Item1, pair.Item2, true));
+            ended.ForEach(pair => Tell(pair.Item1, pair.Item2, false));
         }
 
-        private static void Move(Rigidbody2D body, Collider2D box, List<Collider2D> solids, bool horizontal)
+        private static void Move(Rigidbody2D body, Collider2D box, List<Collider2D> solids, Vector3 axis)
         {
-            float step = (horizontal ? body.velocity.x : body.velocity.y) * Time.deltaTime;
-            body.transform.position += horizontal ? new Vector3(step, 0f, 0f) : new Vector3(0f, step, 0f);
+            float Along(Vector3 v) => v.x * axis.x + v.y * axis.y;
+            float step = Along(body.velocity) * Time.deltaTime;
+            body.transform.position += axis * step;
 
-            if (box is null || box.isTrigger)
-            {
-                return;
-            }
-
-            foreach (var solid in solids)
+            foreach (var solid in box is null || box.isTrigger ? new List<Collider2D>() : solids)
             {
                 Bounds a = box.bounds, s = solid.bounds;
 
-                if (!Overlap(a, s, -Skin))
+                if (Overlap(a, s, -Skin))
                 {
-                    continue;
-                }
-
-                if (horizontal)
-                {
-                    body.transform.position += new Vector3(step > 0f ? s.min.x - a.max.x : s.max.x - a.min.x, 0f, 0f);
-                    body.velocity.x = 0f;
-                }
-                else
-                {
-                    body.transform.position += new Vector3(0f, step > 0f ? s.min.y - a.max.y : s.max.y - a.min.y, 0f);
-                    body.velocity.y = 0f;
+                    body.transform.position += axis * Along(step > 0f ? s.min - a.max : s.max - a.min);
+                    body.velocity += (Vector2)(axis * -Along(body.velocity));
                 }
             }
         }
@@ -226,7 +195,7 @@ namespace UnityEngine
                     }
                     else if (enter)
                     {
-                        script.Send("OnCollisionEnter2D", new Collision2D(other));
+                        script.Send("OnCollisionEnter2D", new Collision2D { collider = other });
                     }
                 }
             }

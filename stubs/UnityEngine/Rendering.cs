@@ -34,23 +34,14 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Orthographic, on a screen of 800 x 600 pixels.
+    /// Orthographic, orthographicSize half the view's height, on a screen of 800 x 600 pixels.
     /// </summary>
     public class Camera : Component
     {
-        /// <summary>
-        /// Half the view's height in world units.
-        /// </summary>
         public float orthographicSize = 5f;
 
-        /// <summary>
-        /// The scene's first camera.
-        /// </summary>
         public static Camera main => Object.FindObjectOfType<Camera>();
 
-        /// <summary>
-        /// From the camera's plane at that pixel, along +z.
-        /// </summary>
         public Ray ScreenPointToRay(Vector3 pixel)
         {
             Vector3 p = transform.position;
