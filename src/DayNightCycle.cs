@@ -87,8 +87,8 @@ public class DayNightCycle : MonoBehaviour
                 // see IsDay as true.
                 if (progress == 1f)
                 {
-                    _current = SectionType.night;
                     _onBecomeNight.Invoke();
+                    _current = SectionType.night;
                     _progress = 0f;
                 }
                 break;
