@@ -24,13 +24,10 @@ public class InventorySlot : MonoBehaviour
     {
         _selected.gameObject.SetActive(Selected);
 
-        // The text is only rewritten when Count changes, so the TMP text is not regenerated every
-        // frame.
-        if (Count != _count)
-        {
-            _count = Count;
-            _countDisplay.text = Count.ToString();
-        }
+        // The text is written once here, then only rewritten when Count changes, so the TMP text
+        // is not regenerated every frame.
+        _count = Count;
+        _countDisplay.text = Count.ToString();
     }
 
     // Update is called once per frame

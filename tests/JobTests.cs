@@ -235,6 +235,8 @@ public class JobTests : GameTest
     [Fact]
     public void HudSelectsOneSlotForwardAndBackWrappingAndShowsCounts()
     {
+        // A count of 0 replaces the placeholder text too.
+        SlotTexts[1].text = "New Text";
         Do("wait 0.02");
         Assert.Equal(new[] { "3", "0", "12" }, SlotTexts.Select(t => t.text));
         Do("LeftShift Tab");
