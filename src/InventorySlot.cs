@@ -17,17 +17,21 @@ public class InventorySlot : MonoBehaviour
 
     public bool Selected;
 
-    private int _count;
+    // No count is negative, so Start writes the text of any count, 0 included.
+    private int _count = -1;
 
     // Start is called before the first frame update
     void Start()
     {
         _selected.gameObject.SetActive(Selected);
 
-        // The text is written once here, then only rewritten when Count changes, so the TMP text
-        // is not regenerated every frame.
-        _count = Count;
-        _countDisplay.text = Count.ToString();
+        // The text is only rewritten when Count changes, so the TMP text is not regenerated every
+        // frame.
+        if (Count != _count)
+        {
+            _count = Count;
+            _countDisplay.text = Count.ToString();
+        }
     }
 
     // Update is called once per frame
