@@ -23,7 +23,7 @@ public class CharacterAnimation : MonoBehaviour
     [SerializeField]
     private LayerMask platformLayerMask;
 
-    private Rigidbody2D _riggedBody;
+    private Rigidbody2D _rigidbody;
     private SpriteRenderer _spriteRenderer;
     private BoxCollider2D _boxCollider2d;
     private Animator _animator;
@@ -43,7 +43,7 @@ public class CharacterAnimation : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        _riggedBody = GetComponent<Rigidbody2D>();
+        _rigidbody = GetComponent<Rigidbody2D>();
         _spriteRenderer = GetComponent<SpriteRenderer>();
         _boxCollider2d = GetComponent<BoxCollider2D>();
         _animator = GetComponent<Animator>();
@@ -150,12 +150,12 @@ public class CharacterAnimation : MonoBehaviour
 
         if (!_onGround)
         {
-            if (_riggedBody.velocity.y > 0.1f)
+            if (_rigidbody.velocity.y > 0.1f)
             {
                 return AnimationState.Jump;
             }
 
-            if (_riggedBody.velocity.y < -0.1f)
+            if (_rigidbody.velocity.y < -0.1f)
             {
                 return AnimationState.Fall;
             }
@@ -163,7 +163,7 @@ public class CharacterAnimation : MonoBehaviour
             return null;
         }
 
-        return Mathf.Abs(_riggedBody.velocity.x) > 0.1f ? AnimationState.Run : AnimationState.Idle;
+        return Mathf.Abs(_rigidbody.velocity.x) > 0.1f ? AnimationState.Run : AnimationState.Idle;
     }
 
     /// <summary>
@@ -172,11 +172,11 @@ public class CharacterAnimation : MonoBehaviour
     /// </summary>
     void FixedUpdate()
     {
-        if (_riggedBody.velocity.x < -0.1f)
+        if (_rigidbody.velocity.x < -0.1f)
         {
             _facingLeft = true;
         }
-        else if (_riggedBody.velocity.x > 0.1f)
+        else if (_rigidbody.velocity.x > 0.1f)
         {
             _facingLeft = false;
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class PlayerController : MonoBehaviour
 {
-    private Rigidbody2D _riggedBody;
+    private Rigidbody2D _rigidbody;
 
     [SerializeField]
     private float _jumpForce;
@@ -30,7 +30,7 @@ public class PlayerController : MonoBehaviour
 
     void Start()
     {
-        _riggedBody = GetComponent<Rigidbody2D>();
+        _rigidbody = GetComponent<Rigidbody2D>();
         _boxCollider2d = GetComponent<BoxCollider2D>();
         _characterAnimation = GetComponent<CharacterAnimation>();
         _health = _maxHealth;
@@ -77,7 +77,7 @@ public class PlayerController : MonoBehaviour
 
         // Horizontal speed is set directly each frame while vertical speed is left to physics and
         // the jump force.
-        _riggedBody.velocity = new Vector2(dx * _runSpeed, _riggedBody.velocity.y);
+        _rigidbody.velocity = new Vector2(dx * _runSpeed, _rigidbody.velocity.y);
     }
 
     public void Destroy()
@@ -114,6 +114,6 @@ public class PlayerController : MonoBehaviour
     {
         // A force on one frame rather than a set velocity, so a double jump while falling is
         // weaker.
-        _riggedBody.AddForce(new Vector2(0, _jumpForce));
+        _rigidbody.AddForce(new Vector2(0, _jumpForce));
     } 
 }

@@ -16,14 +16,14 @@ public class Zombie : MonoBehaviour
 
     private int _health;
     private PlayerController _player;
-    private Rigidbody2D _riggedBody;
+    private Rigidbody2D _rigidbody;
     private CharacterAnimation _characterAnimation;
 
     // Start is called before the first frame update
     void Start()
     {
         _player = FindObjectOfType<PlayerController>();
-        _riggedBody = GetComponent<Rigidbody2D>();
+        _rigidbody = GetComponent<Rigidbody2D>();
         _health = _maxHealth;
         _characterAnimation = GetComponent<CharacterAnimation>();
     }
@@ -34,7 +34,7 @@ public class Zombie : MonoBehaviour
         // Sign returns 1 when the positions are equal, so the zombie keeps moving right.
         float dx = Mathf.Sign(_player.transform.position.x - transform.position.x);
 
-        _riggedBody.velocity = new Vector2(dx * _runSpeed, _riggedBody.velocity.y);
+        _rigidbody.velocity = new Vector2(dx * _runSpeed, _rigidbody.velocity.y);
     }
 
     public void Hit(int damage)
