@@ -43,11 +43,11 @@ public class GunAim : MonoBehaviour
     private void Update()
     {
         Vector2 delta = GetAimDirection();
-        this.OnLeft = delta.x < 0;
+        OnLeft = delta.x < 0;
         // Atan only covers minus to plus 90 degrees, so 180 is added for leftward aim. When
         // delta.x is 0 the division goes to infinity and Atan gives plus or minus 90.
-        float fi = 180 / Mathf.PI * Mathf.Atan(delta.y / delta.x) + (OnLeft ? 180 : 0);
-        _pivot.eulerAngles = new Vector3(0f, 0f, fi);
+        float angle = 180 / Mathf.PI * Mathf.Atan(delta.y / delta.x) + (OnLeft ? 180 : 0);
+        _pivot.eulerAngles = new Vector3(0f, 0f, angle);
 
 
         // The aim line runs from _lineStart to _lineEnd along the aim direction; its far end
