@@ -76,12 +76,12 @@ public class DayNightCycle : MonoBehaviour
 
                 _moon.gameObject.SetActive(false);
 
-                // Brightness is 1 at midday and _maxDarkness at both ends; at progress 0.25 drk is
-                // 0.5, halfway between.
-                float drk = Mathf.Abs(progress - 0.5f) * 2;
-                float d = Mathf.Lerp(1, _maxDarkness, drk);
+                // Brightness is 1 at midday and _maxDarkness at both ends; at progress 0.25 darkness
+                // is 0.5, halfway between.
+                float darkness = Mathf.Abs(progress - 0.5f) * 2;
+                float brightness = Mathf.Lerp(1, _maxDarkness, darkness);
 
-                _background.color = new Color(d, d, d, 1f);
+                _background.color = new Color(brightness, brightness, brightness, 1f);
 
                 // The state and timer are updated after the event fires, so night listeners still
                 // see IsDay as true.
